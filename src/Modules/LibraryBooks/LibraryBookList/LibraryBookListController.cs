@@ -13,6 +13,7 @@ using GALREVAN.Identity.Business;
 using GALREVAN.OPACModules.BookTabs.Models;
 using GALREVAN.OPACModules.LibraryBooks.Models;
 using GALREVAN.OPACModules.Models;
+using GALREVAN.OPACModules.Warehouse.Models;
 using GALREVAN.OPACMVC;
 using GALREVAN.OrderService.Business;
 using GALREVAN.OrderService.Entities.Interfaces;
@@ -20,9 +21,6 @@ using GALREVAN.PortalMVC.Controller;
 using GALREVAN.QRService.Business;
 using GALREVAN.SLibrary.Business.Model;
 using GALREVAN.SLibrary.Business.SearchServices;
-using GALREVAN.SLibrary.Common;
-using GALREVAN.SWarehouse.Models;
-using GALREVAN.SWarehouse.Models.QueryModels;
 using ResPartnerEntity = GALREVAN.BaseService.Entities.ResPartnerEntity;
 
 namespace GALREVAN.OPACModules.LibraryBooks.LibraryBookList.Controller;

@@ -5,7 +5,6 @@ using GALREVAN.Framework.MvcModules;
 using GALREVAN.OPACModules.LibraryBooks.Models;
 using GALREVAN.PortalModules.Base.Business;
 using GALREVAN.QRService.Business;
-using GALREVAN.PortalMng.Business;
 using GALREVAN.FileManagementService.Models;
 using GALREVAN.FileManagementService.Business;
 using GALREVAN.Identity.Common;
