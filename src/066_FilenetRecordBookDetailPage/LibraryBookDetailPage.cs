@@ -106,6 +106,8 @@ namespace GALREVAN.OPACModules.LibraryBookDetailPage.Components
             if (userRespartner != null)
             {
                 cartStatus = int.TryParse(userRespartner.MetadataContentObjs.GetMetaFieldValue("CardStatus") ?? string.Empty, out var status) ? status : -1;
+                string warehousePermissionDetailsJson = userRespartner.MetadataContentObjs.GetMetaFieldValue("WarehousePermissionDetails");
+                warehousePermissionDetails = !string.IsNullOrEmpty(warehousePermissionDetailsJson) ? JsonConvert.DeserializeObject<List<WarehouseViewModel>>(warehousePermissionDetailsJson) : null;
             }
             else
             {

@@ -6,6 +6,7 @@ using GALREVAN.SLibrary.Business.SearchServices;
 using GALREVAN.Framework.MvcModules;
 using GALREVAN.FileManagementService.Business;
 using GALREVAN.FileManagementService.Models;
+using GALREVAN.OPACMVC;
 
 namespace GALREVAN.OPACModules.LibraryBlockBookDetail.Components
 {
@@ -45,7 +46,8 @@ namespace GALREVAN.OPACModules.LibraryBlockBookDetail.Components
                 })).Content
                 .FirstOrDefault();
             if (fileNetRecord == null) return View(viewPath, viewModel);
-
+            bookdetailViewModel.FilenetRecordSearchDocument = fileNetRecord;
+            bookdetailViewModel.FilenetRecordSearchDocument.RecordUrl = fileNetRecord.BuildRecordUrl("filenet-record");
 
             return View(viewPath, bookdetailViewModel);
         }

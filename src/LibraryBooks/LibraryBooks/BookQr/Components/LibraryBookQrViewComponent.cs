@@ -8,6 +8,8 @@ using GALREVAN.QRService.Business;
 using GALREVAN.FileManagementService.Models;
 using GALREVAN.FileManagementService.Business;
 using GALREVAN.Identity.Common;
+using GALREVAN.OPACMVC;
+using GALREVAN.SLibrary.Business.Model;
 using GALREVAN.Framework.Constants;
 using Weikio.PluginFramework.Abstractions;
 
@@ -36,7 +38,9 @@ namespace GALREVAN.OPACModules.LibraryBooks.BookQr.Components
         /// <returns></returns>
         public async Task<BookQrViewModel> GenerateTraceCodeAsync(Guid applicationId, NodeFullResponseModel node, Guid actorId)
         {
-            return null;
+            var record = new LibraryFilenetRecordSearchDocument { Id = node.Id, Name = node.Name, Code = node.Code };
+            record.RecordUrl = record.BuildRecordUrl("filenet-record");
+            return new BookQrViewModel { FilenetRecordSearchDocument = record };
         }
 
         /// <summary>
