@@ -7,12 +7,12 @@ public record PortalModule(string Component, string Json);
 
 public record PortalPage(string Path, List<PortalModule> Modules);
 
-public class PortalController(IConfiguration configuration) : Controller
+public class PortalController(List<PortalPage> pages) : Controller
 {
     [HttpGet("{**path}")]
     public IActionResult Page(string? path)
     {
-        var page = configuration.GetSection("Pages").Get<List<PortalPage>>()!.FirstOrDefault(p => p.Path == "/" + path);
+        var page = pages.FirstOrDefault(p => p.Path == "/" + path);
         return page == null ? NotFound() : View("/Views/Page.cshtml", page);
     }
 }

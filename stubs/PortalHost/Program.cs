@@ -27,6 +27,7 @@ builder.Services.AddSingleton(HtmlEncoder.Create(UnicodeRanges.All));
 builder.Services.AddAuthentication(CookieAuthenticationDefaults.AuthenticationScheme).AddCookie(o => o.LoginPath = "/dang-nhap");
 builder.Services.AddSingleton(builder.Configuration.GetSection("TenantSettings").Get<TenantSettings>()!);
 builder.Services.AddSingleton(builder.Configuration.GetSection("PortalSetting").Get<PortalSetting>()!);
+builder.Services.AddSingleton(builder.Configuration.GetSection("Pages").Get<List<PortalPage>>()!);
 builder.Services.AddSingleton(catalogue);
 builder.Services.AddSingleton<IPluginCatalog, PluginCatalog>();
 builder.Services.AddSingleton<IApplicationService, ApplicationService>();
