@@ -265,7 +265,7 @@ namespace GALREVAN.OPACModules.LibraryBookDetailPage.Components
                 result.IsOrder = false;
                 return result;
             }
-            if (orderWarehouseId.Any(x => !string.IsNullOrEmpty(x) && x != item.WarehouseId.ToString()))
+            if (orderWarehouseId.Any(x => !string.IsNullOrEmpty(x)) && !orderWarehouseId.Contains(item.WarehouseId.ToString()))
             {
                 result.OrderStatusMessage += "Kho này không được mượn sách mang về \n"; ;
                 result.IsOrder = false;

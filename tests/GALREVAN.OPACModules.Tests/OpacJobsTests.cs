@@ -2,6 +2,8 @@ using System.Net;
 using System.Net.Http.Json;
 using System.Text.RegularExpressions;
 using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.Extensions.DependencyInjection;
+using PortalHost;
 
 namespace GALREVAN.OPACModules.Tests;
 
@@ -16,9 +18,9 @@ public class OpacJobsTests(WebApplicationFactory<Program> factory) : IClassFixtu
     private const string ReaderOtherWarehouse = "d0000000-0000-0000-0000-000000000003";
     private const string ReaderWithoutCard = "d0000000-0000-0000-0000-000000000004";
 
-    private async Task<HttpClient> Reader(string? userId)
+    private async Task<HttpClient> Reader(string? userId, WebApplicationFactory<Program>? host = null)
     {
-        var client = factory.CreateClient();
+        var client = (host ?? factory).CreateClient();
         if (userId != null)
         {
             (await client.GetAsync($"/dang-nhap?userId={userId}")).EnsureSuccessStatusCode();
@@ -116,11 +118,22 @@ public class OpacJobsTests(WebApplicationFactory<Program> factory) : IClassFixtu
     [InlineData(ReaderOtherWarehouse, "TK-001-04", "Kho này không được mượn sách mang về")]
     [InlineData(ReaderApproved, "TK-001-02", "Sách đang được mượn bởi bạn đọc khác")]
     [InlineData(ReaderApproved, "TK-001-03", "<td>Được mượn</td>")]
-    public async Task BorrowingRules_SameVerdictFromGetVariantsViewAndDetailPage(string? userId, string copy, string verdict)
+    [InlineData(ReaderApproved, "TK-001-03", "<td>Được mượn</td>", "kho-muon,kho-doc")]
+    public async Task BorrowingRules_SameVerdictFromGetVariantsViewAndDetailPage(string? userId, string copy, string verdict,
+        string warehouseIds = "kho-muon")
     {
-        var client = await Reader(userId);
+        var host = factory;
+        if (warehouseIds != "kho-muon")
+        {
+            // Một cổng riêng, có trang chi tiết sách (Pages[2]) cấu hình các kho cho mượn là warehouseIds.
+            host = factory.WithWebHostBuilder(_ => { });
+            var pages = host.Services.GetRequiredService<List<PortalPage>>();
+            pages[2] = pages[2] with { Modules = [new("LibraryBookDetailPage",
+                $"{{\"ModuleConfig\":[{{\"FieldName\":\"WarehouseIds\",\"FieldValue\":\"{warehouseIds}\"}}]}}")] };
+        }
+        var client = await Reader(userId, host);
 
-        var variants = await Post(client, "GetVariantsView", new { filenetRecordId = Kieu, warehouseids = "kho-muon" });
+        var variants = await Post(client, "GetVariantsView", new { filenetRecordId = Kieu, warehouseids = warehouseIds });
         var page = await client.GetStringAsync($"/thu-vien/filenet-record.html?id={Kieu}");
 
         foreach (var html in new[] { variants, page })

@@ -205,8 +205,8 @@ public class LibraryBookListController : BaseMvcController
             return variantViewModel;
         }
         
-        if (orderWarehouseId.Any(x =>
-                !string.IsNullOrEmpty(x) && x != item.WarehouseId.ToString()))
+        if (orderWarehouseId.Any(x => !string.IsNullOrEmpty(x)) &&
+            !orderWarehouseId.Contains(item.WarehouseId.ToString()))
         {
             variantViewModel.OrderStatusMessage = "Kho này không được mượn sách mang về \n";
             variantViewModel.IsOrder = false;
