@@ -59,14 +59,14 @@ namespace GALREVAN.OPACModules.LibraryBookTab.Components
                 Type = "variant", ParentId = Guid.Parse(id)
             });
             Files = await _fileService.ListFilesByParentAsync(GetApplicationId(), filenetRecord.Id);
-            var z = await Files.SelectAsync<FileEntity, FileResponseModel>(async x => await ConvertToFileResponse(x));
+            var fileResponses = await Files.SelectAsync<FileEntity, FileResponseModel>(async x => await ConvertToFileResponse(x));
 
-            var viewModel1 = new BookTabsViewModel
+            var bookTabsViewModel = new BookTabsViewModel
             {
                 FilenetRecordViewModel = filenetRecord,
-                Files = z ?? null,
+                Files = fileResponses ?? null,
             };
-            viewModel1.VariantsTabViewModel = new VariantsTabViewModel
+            bookTabsViewModel.VariantsTabViewModel = new VariantsTabViewModel
             {
                 FilenetRecordSearchDocuments = filenetRecord,
                 VariantSearchDocuments = new Pagination<VariantViewModel>
@@ -88,8 +88,8 @@ namespace GALREVAN.OPACModules.LibraryBookTab.Components
                         VariantSearchDocument=item, IsOrder= warehouseIds.Contains(item.WarehouseId.ToLower())==true? true:false});
                 }
             }
-            viewModel1.VariantsTabViewModel.VariantSearchDocuments.Content = variantView;
-            return View(viewPath, viewModel1);
+            bookTabsViewModel.VariantsTabViewModel.VariantSearchDocuments.Content = variantView;
+            return View(viewPath, bookTabsViewModel);
         }
         private async Task<FileResponseModel> ConvertToFileResponse(FileEntity fileEntity)
         {

@@ -16,11 +16,11 @@ namespace GALREVAN.OPACModules.LibraryBlockBookDetail.Components
     {
         private readonly ILibraryRecordSearchService _filenetRecordBaseModelService;
         private readonly TenantSettings _tenantSetting;
-        public LibraryBlockBookDetailViewComponent(IServiceProvider serviceProvider, ILibraryRecordSearchService _filenetRecordBaseModelService, IPluginCatalog pluginCatalog, IPortalSettingService portalSettingServiEce,
-            TenantSettings tenantSetting) : base(serviceProvider, pluginCatalog, portalSettingServiEce,
+        public LibraryBlockBookDetailViewComponent(IServiceProvider serviceProvider, ILibraryRecordSearchService filenetRecordBaseModelService, IPluginCatalog pluginCatalog, IPortalSettingService portalSettingService,
+            TenantSettings tenantSetting) : base(serviceProvider, pluginCatalog, portalSettingService,
             tenantSetting)
         {
-            this._filenetRecordBaseModelService = _filenetRecordBaseModelService;
+            _filenetRecordBaseModelService = filenetRecordBaseModelService;
             _tenantSetting = tenantSetting;
         }
 

@@ -44,7 +44,7 @@ namespace GALREVAN.OPACModules.LibraryBookDetailPage.Components
         private readonly IOrderLineItemService _orderLineItemService;
 
         private List<WarehouseViewModel> warehousePermissionDetails = new();
-        private int cartStatus = -1;
+        private int cardStatus = -1;
 
         public LibraryBookDetailPageViewComponent(
             IServiceProvider serviceProvider,
@@ -105,13 +105,13 @@ namespace GALREVAN.OPACModules.LibraryBookDetailPage.Components
             }
             if (userRespartner != null)
             {
-                cartStatus = int.TryParse(userRespartner.MetadataContentObjs.GetMetaFieldValue("CardStatus") ?? string.Empty, out var status) ? status : -1;
+                cardStatus = int.TryParse(userRespartner.MetadataContentObjs.GetMetaFieldValue("CardStatus") ?? string.Empty, out var status) ? status : -1;
                 string warehousePermissionDetailsJson = userRespartner.MetadataContentObjs.GetMetaFieldValue("WarehousePermissionDetails");
                 warehousePermissionDetails = !string.IsNullOrEmpty(warehousePermissionDetailsJson) ? JsonConvert.DeserializeObject<List<WarehouseViewModel>>(warehousePermissionDetailsJson) : null;
             }
             else
             {
-                cartStatus = -1;
+                cardStatus = -1;
             }
 
             var bookDetailPageViewModel = new BookDetailPageViewModel();
@@ -237,7 +237,7 @@ namespace GALREVAN.OPACModules.LibraryBookDetailPage.Components
                     result.IsOrder = false;
                     return result;
                 }
-                if (cartStatus != 32)
+                if (cardStatus != 32)
                 {
                     result.OrderStatusMessage += "Thẻ bị vô hiệu hóa, vui lòng kiểm tra lại \n";
                     result.IsOrder = false;

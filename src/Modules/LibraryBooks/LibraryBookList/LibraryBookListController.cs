@@ -28,7 +28,7 @@ namespace GALREVAN.OPACModules.LibraryBooks.LibraryBookList.Controller;
 public class LibraryBookListController : BaseMvcController
 {
     private readonly IApplicationService _applicationService;
-    private readonly ILibraryRecordSearchService _libraryRecordSearchService1;
+    private readonly ILibraryRecordSearchService _libraryRecordSearchService;
     private readonly ILibraryVariantSearchService _variantBaseModelService;
     private readonly IQRCodeService _qrCodeService;
     private readonly INodeService _nodeService;
@@ -37,7 +37,7 @@ public class LibraryBookListController : BaseMvcController
     private readonly IOrderLineItemService _orderLineItemService;
     private readonly TenantSettings _tenantSetting;
 
-    private int cartStatus = -1;
+    private int cardStatus = -1;
     private List<WarehouseViewModel> warehousePermissionDetails = new();
     private ResPartnerEntity userRespartner;
 
@@ -50,7 +50,7 @@ public class LibraryBookListController : BaseMvcController
         tenantSetting)
     {
         _variantBaseModelService = variantBaseModelService;
-        _libraryRecordSearchService1 = libraryRecordSearchService;
+        _libraryRecordSearchService = libraryRecordSearchService;
         _applicationService = applicationService;
         _qrCodeService = qRCodeService;
         _tenantSetting = tenantSetting;
@@ -63,7 +63,7 @@ public class LibraryBookListController : BaseMvcController
     public async Task<IActionResult> GetBookDetailInformation([FromBody]LibraryFilenetRecordSearchDocument blockBookDetailViewModel)
     {
         var model = new BookDetailViewModel();
-        var res = await _libraryRecordSearchService1.FilterAsync(GetApplicationId(), new()
+        var res = await _libraryRecordSearchService.FilterAsync(GetApplicationId(), new()
         {
             Id = blockBookDetailViewModel.Id,
             Sort = "-LastModifiedOnDate",
@@ -90,7 +90,7 @@ public class LibraryBookListController : BaseMvcController
             var resPartnerEntities =
                 await _resPartnerRepository.FindByUserIdAsync(GetApplicationId(), GetUserId() ?? Guid.Empty);
             userRespartner = resPartnerEntities.FirstOrDefault();
-            cartStatus = userRespartner != null && int.TryParse(userRespartner.MetadataContentObjs.GetMetaFieldValue("CardStatus"), out var cardStatus) ? cardStatus : -1;
+            cardStatus = userRespartner != null && int.TryParse(userRespartner.MetadataContentObjs.GetMetaFieldValue("CardStatus"), out var status) ? status : -1;
             string warehousePermissionDetailsJson = userRespartner?.MetadataContentObjs.GetMetaFieldValue("WarehousePermissionDetails");
             warehousePermissionDetails = !string.IsNullOrEmpty(warehousePermissionDetailsJson) ? JsonConvert.DeserializeObject<List<WarehouseViewModel>>(warehousePermissionDetailsJson) : null;
         }
@@ -135,7 +135,7 @@ public class LibraryBookListController : BaseMvcController
         
         
         variantsViewmodel.FilenetRecordSearchDocuments =
-            (await _libraryRecordSearchService1.FilterAsync(GetApplicationId(), new()
+            (await _libraryRecordSearchService.FilterAsync(GetApplicationId(), new()
             {
                 ApplicationId = GetApplicationId(),
                 Id = Guid.Parse(variantsQueryModel.filenetRecordId),
@@ -177,7 +177,7 @@ public class LibraryBookListController : BaseMvcController
                 return variantViewModel;
             }
             
-            if (cartStatus != (int)CustomerStatus.Approved)
+            if (cardStatus != (int)CustomerStatus.Approved)
             {
                 variantViewModel.OrderStatusMessage = "Thẻ bị vô hiệu hóa, vui lòng kiểm tra lại \n";
                 variantViewModel.IsOrder = false;

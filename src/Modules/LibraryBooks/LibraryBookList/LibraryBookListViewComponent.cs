@@ -41,7 +41,7 @@ public class LibraryBookListViewComponent : BaseModuleComponent
 
         var portalSettings = (PortalSetting) await GetPortalSetting();
         var appId = GetApplicationId();
-        var categoriesViewModel = new BookListViewModel();
+        var bookListViewModel = new BookListViewModel();
         var fileSearchQueryModel = new FileSearchQueryModel();
         string keyword = HttpContext.Request.Query["keyword"].ToString();
         // Get sort
@@ -86,7 +86,7 @@ public class LibraryBookListViewComponent : BaseModuleComponent
             {
                 {"AllCategories", cat.Code.ToLower()}
             };
-            categoriesViewModel.Title = cat.Name ?? string.Empty;
+            bookListViewModel.Title = cat.Name ?? string.Empty;
         }
         else
         {
@@ -94,27 +94,27 @@ public class LibraryBookListViewComponent : BaseModuleComponent
         }
 
         var resultModel = await _filenetRecordBaseModelService.FilterAsync(appId, fileSearchQueryModel);
-        categoriesViewModel.CurrentPage = resultModel.CurrentPage;
-        categoriesViewModel.TotalPages = resultModel.TotalPages;
-        foreach (var recordodel in resultModel.Content.ToList())
+        bookListViewModel.CurrentPage = resultModel.CurrentPage;
+        bookListViewModel.TotalPages = resultModel.TotalPages;
+        foreach (var recordModel in resultModel.Content.ToList())
         {
-            recordodel.RecordUrl = recordodel.BuildRecordUrl("filenet-record");
+            recordModel.RecordUrl = recordModel.BuildRecordUrl("filenet-record");
         }
 
         if (resultModel != null && resultModel.Content.Any())
         {
             foreach (var item in resultModel.Content.ToList())
             {
-                categoriesViewModel.BookDetailViewModels.Add(new BookDetailViewModel
+                bookListViewModel.BookDetailViewModels.Add(new BookDetailViewModel
                 {
                     FilenetRecordSearchDocument = item
                 });
             }
         }
 
-        categoriesViewModel.UserId = GetUserId();
-        categoriesViewModel.LoginPageUrl = portalSettings.LoginPageUrl;
+        bookListViewModel.UserId = GetUserId();
+        bookListViewModel.LoginPageUrl = portalSettings.LoginPageUrl;
         var viewPath = GetViewPath(viewModel, "LibraryBookList", "LibraryBookList.cshtml");
-        return View(viewPath, categoriesViewModel);
+        return View(viewPath, bookListViewModel);
     }
 }

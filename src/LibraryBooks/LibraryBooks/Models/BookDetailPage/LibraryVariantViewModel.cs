@@ -1,6 +1,6 @@
 using GALREVAN.Framework.MvcModules;
 
-namespace S_ERP.OPACModules.GALREVAN.OPACModules.LibraryBooksLibraryBookComponentLibraryBooks.Models
+namespace GALREVAN.OPACModules.LibraryBooks.Models
 {
     /// <summary>
     /// ViewModel cho khuôn view.

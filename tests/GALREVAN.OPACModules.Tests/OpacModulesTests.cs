@@ -8,9 +8,9 @@ using PortalHost;
 namespace GALREVAN.OPACModules.Tests;
 
 /// <summary>
-/// Các job của module OPAC, qua cổng thay thế (stubs/PortalHost) với danh mục mẫu của nó.
+/// Các khối và thao tác của module OPAC, qua cổng thay thế (stubs/PortalHost) với danh mục mẫu của nó.
 /// </summary>
-public class OpacJobsTests(WebApplicationFactory<Program> factory) : IClassFixture<WebApplicationFactory<Program>>
+public class OpacModulesTests(WebApplicationFactory<Program> factory) : IClassFixture<WebApplicationFactory<Program>>
 {
     private const string Kieu = "b0000000-0000-0000-0000-000000000001";
     private const string ReaderApproved = "d0000000-0000-0000-0000-000000000001";
