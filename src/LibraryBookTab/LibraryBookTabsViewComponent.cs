@@ -64,7 +64,7 @@ namespace GALREVAN.OPACModules.LibraryBookTab.Components
             var bookTabsViewModel = new BookTabsViewModel
             {
                 FilenetRecordViewModel = filenetRecord,
-                Files = fileResponses ?? null,
+                Files = fileResponses,
             };
             bookTabsViewModel.VariantsTabViewModel = new VariantsTabViewModel
             {
@@ -85,7 +85,7 @@ namespace GALREVAN.OPACModules.LibraryBookTab.Components
                 foreach (var item in variants.Content)
                 {
                     variantView.Add(new VariantViewModel { 
-                        VariantSearchDocument=item, IsOrder= warehouseIds.Contains(item.WarehouseId.ToLower())==true? true:false});
+                        VariantSearchDocument=item, IsOrder= warehouseIds.Contains(item.WarehouseId.ToLower())});
                 }
             }
             bookTabsViewModel.VariantsTabViewModel.VariantSearchDocuments.Content = variantView;
@@ -94,8 +94,7 @@ namespace GALREVAN.OPACModules.LibraryBookTab.Components
         private async Task<FileResponseModel> ConvertToFileResponse(FileEntity fileEntity)
         {
             var res = fileEntity.AutoMap<FileEntity, FileResponseModel>();
-            var url = await _fileUrlGenerator.GenerateUrl(HttpContext.Request, fileEntity);
-            res.FileUrl = url;
+            res.FileUrl = await _fileUrlGenerator.GenerateUrl(HttpContext.Request, fileEntity);
             return res;
         }
     }

@@ -21,7 +21,7 @@ namespace GALREVAN.OPACModules.BookDetailAction.Components
         public override async Task<IViewComponentResult> InvokeAsync(string moduleViewModel)
         {
             var viewModel = await Process(moduleViewModel);
-            var portalSetting = (PortalSetting)await GetPortalSetting();
+            var portalSetting = await GetPortalSetting();
             var model = viewModel.AutoMap<ModuleViewModel, BookDetailActionViewModel>();
             model.UserId = GetUserId();
             model.LoginPageUrl = portalSetting.LoginPageUrl;

@@ -67,7 +67,6 @@ namespace GALREVAN.OPACModules.LibraryBookDetailPage.Components
             _fileService = fileService;
             _tenantSetting = tenantSetting;
             _qrCodeService = qRCodeService;
-            _fileService = fileService;
             _fileUrlGenerator = fileUrlGenerator;
             _urlMngService = urlMngService;
             _variantBaseModelService = variantBaseModelService;
@@ -79,7 +78,7 @@ namespace GALREVAN.OPACModules.LibraryBookDetailPage.Components
         public override async Task<IViewComponentResult> InvokeAsync(string moduleViewModel)
         {
 
-            var portalSetting = (PortalSetting)await GetPortalSetting();
+            var portalSetting = await GetPortalSetting();
 
             var viewModel = await Process(moduleViewModel);
             string viewPath = this.GetViewPath(viewModel, "LibraryBookDetailPage", "LibraryBlockBookDetail.cshtml");
@@ -237,7 +236,7 @@ namespace GALREVAN.OPACModules.LibraryBookDetailPage.Components
                     result.IsOrder = false;
                     return result;
                 }
-                if (cardStatus != 32)
+                if (cardStatus != (int)CustomerStatus.Approved)
                 {
                     result.OrderStatusMessage += "Thẻ bị vô hiệu hóa, vui lòng kiểm tra lại \n";
                     result.IsOrder = false;
@@ -261,13 +260,13 @@ namespace GALREVAN.OPACModules.LibraryBookDetailPage.Components
             }
             else
             {
-                result.OrderStatusMessage += "Bạn chưa đăng nhập, vui lòng đăng nhập để mượn sách \n"; ;
+                result.OrderStatusMessage += "Bạn chưa đăng nhập, vui lòng đăng nhập để mượn sách \n";
                 result.IsOrder = false;
                 return result;
             }
             if (orderWarehouseId.Any(x => !string.IsNullOrEmpty(x)) && !orderWarehouseId.Contains(item.WarehouseId.ToString()))
             {
-                result.OrderStatusMessage += "Kho này không được mượn sách mang về \n"; ;
+                result.OrderStatusMessage += "Kho này không được mượn sách mang về \n";
                 result.IsOrder = false;
                 return result;
             }

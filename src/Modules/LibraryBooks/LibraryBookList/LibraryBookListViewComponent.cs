@@ -14,7 +14,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using GALREVAN.FileManagementService.Models;
 using GALREVAN.SLibrary.Business.Model;
-using PortalSetting = GALREVAN.PortalMng.Business.Models.PortalSetting;
 
 namespace GALREVAN.OPACModules.LibraryBooks.LibraryBookList.Components;
 public class LibraryBookListViewComponent : BaseModuleComponent
@@ -39,7 +38,7 @@ public class LibraryBookListViewComponent : BaseModuleComponent
     {
         var viewModel = await Process(moduleViewModel);
 
-        var portalSettings = (PortalSetting) await GetPortalSetting();
+        var portalSettings = await GetPortalSetting();
         var appId = GetApplicationId();
         var bookListViewModel = new BookListViewModel();
         var fileSearchQueryModel = new FileSearchQueryModel();
